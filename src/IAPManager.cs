@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no behaviour of its own.
+/// </summary>
+public class IAPManager : MonoBehaviour {
+	void Start() { }
+	
+	void Update() { }
+}
