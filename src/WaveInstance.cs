@@ -248,10 +248,14 @@ public class WaveInstance : ScreenInstance {
 	private IEnumerator AnimateOutHelper() {
 		NavigationManager.Instance.PreviousScreen().GetComponent<SetInstance>().HideNavStripe(NavigationManager.currentWaveIndex);
 		StartCoroutine(AnimateOutTitle());
+		foreach(ColorSquareButton button in instantiatedColorSquareButtons) {
+			button.AnimateOut(false);
+		}
 		// Waits until one bloop per lattice has been counted.
-		while(bloopedOutCount < NavigationManager.CurrentLattice.lattice.Length) {
+		while(bloopedOutCount < NavigationManager.CurrentSet.waves[NavigationManager.currentWaveIndex].lattices.Length) {
 			yield return null;
 		}
+		ClearSquares();
 	}
 	
 	/// <summary>
@@ -306,6 +310,13 @@ public class WaveInstance : ScreenInstance {
 		while(bloopedOutCount != NavigationManager.CurrentSet.waves[NavigationManager.currentWaveIndex].lattices.Length) {
 			yield return null;
 		}
+		ClearSquares();
+		// Index set before opening so the lattice screen reads the chosen lattice.
+		NavigationManager.currentLatticeIndex = latticeIndex;
+		NavigationManager.Instance.OpenScreen(NavigationManager.ScreenType.Lattice, null);
+	}
+	
+	private void ClearSquares() {
 		// Destroys buttons from the end so RemoveAt never shifts elements; the list is empty for
 		// the next Initialize.
 		while(instantiatedColorSquareButtons.Count > 0) {
@@ -314,9 +325,6 @@ public class WaveInstance : ScreenInstance {
 			instantiatedColorSquareButtons.RemoveAt(instantiatedColorSquareButtons.Count - 1);
 		}
 		gameObject.SetActive(false);
-		// Index set before opening so the lattice screen reads the chosen lattice.
-		NavigationManager.currentLatticeIndex = latticeIndex;
-		NavigationManager.Instance.OpenScreen(NavigationManager.ScreenType.Lattice, null);
 	}
 	
 	private void HandleCloudUpdate() {

@@ -1,0 +1,36 @@
+using UnityEngine;
+using System;
+using Object = UnityEngine.Object;
+
+// dotnet run --project play -- SET WAVE: opens the set screen, then that wave as its drawn line
+// would, and takes commands from standard input; after each it runs two seconds and prints the screen.
+Scene.Build();
+Scene.OpenSet(int.Parse(args[0]));
+Scene.OpenWave(int.Parse(args[1]));
+Scene.Run(2);
+Print();
+string line;
+while((line = Console.ReadLine()) != null) {
+	string[] word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+	switch(word.Length == 0 ? "" : word[0]) {
+		case "tap": Scene.Tap(new Vector3(float.Parse(word[1]), float.Parse(word[2]), 0)); break;
+		case "back": Scene.Back(); break;
+		case "wave" when NavigationManager.Instance.openScreens.Count == 1: Scene.OpenWave(int.Parse(word[1])); break;
+		case "wait": Scene.Run(float.Parse(word[1])); break;
+		default: Console.WriteLine("commands: tap X Y, back, wave N (on the set screen), wait S"); continue;
+	}
+	Scene.Run(2);
+	Print();
+}
+
+static void Print() {
+	ScreenInstance top = NavigationManager.Instance.openScreens[NavigationManager.Instance.openScreens.Count - 1];
+	Console.WriteLine("screen: " + top.screenType + (top is LatticeInstance ? ", lattice " + NavigationManager.currentLatticeIndex : ""));
+	WaveInstance wave = Object.FindObjectOfType(typeof(WaveInstance)) as WaveInstance;
+	if(wave != null) { Console.WriteLine("texts: " + wave.wave.Text + " | " + wave.title.Text); }
+	foreach(ColorSquareButton square in Scene.Squares()) {
+		Vector3 point = Scene.ScreenPoint(square);
+		Console.WriteLine($"square {square.myColorSquare.number.Text} at {point.x:F0} {point.y:F0} {square.myColorSquare.GetComponent<Renderer>().material.color}");
+	}
+	foreach(Dialog dialog in Object.FindObjectsOfType<Dialog>()) { Console.WriteLine("dialog: " + dialog.gameObject.name); }
+}

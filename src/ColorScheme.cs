@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class ColorScheme {
+	public Color[] colors;
+}

@@ -1,0 +1,4 @@
+public enum LatticeStatus {
+	Unsolved = 0,
+	Solved = 1
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class Set {
+	public string setName;
+	public Wave[] waves;
+}
