@@ -55,15 +55,11 @@ public static class Scene {
 		wave.inputBlocker.transform.localPosition = Vector3.back * 0.5f;
 		wave.inputBlocker.IsActive = false;
 		wave.waveColorPreviewUI = Make("Color Preview", waveScreen.transform).AddComponent<WaveColorPreview>();
-		wave.waveColorPreviewUI.swatchPrefab = Make("Swatch");
-		wave.waveColorPreviewUI.swatchPrefab.AddComponent<Renderer>();
-
-		wave.colorSquareButtonPrefab = Control<ColorSquareButton>("Color Square Button", null, new Vector3(0.9f, 0.9f, 0.1f));
-		wave.colorSquareButtonPrefab.myColorSquare = Make("Color Square", wave.colorSquareButtonPrefab.transform).AddComponent<ColorSquare>();
-		wave.colorSquareButtonPrefab.myColorSquare.gameObject.AddComponent<Renderer>();
-		wave.colorSquareButtonPrefab.myColorSquare.number = Text("Number", wave.colorSquareButtonPrefab.myColorSquare.transform);
-		wave.fadedLinePrefab = Make("Faded Line");
-		wave.fadedLinePrefab.AddComponent<Renderer>();
+		wave.waveColorPreviewUI.swatchPrefab = Drawn("Swatch");
+		ColorSquareButton button = wave.colorSquareButtonPrefab = Control<ColorSquareButton>("Color Square Button", null, new Vector3(0.9f, 0.9f, 0.1f));
+		button.myColorSquare = Drawn("Color Square", button.transform).AddComponent<ColorSquare>();
+		button.myColorSquare.number = Text("Number", button.myColorSquare.transform);
+		wave.fadedLinePrefab = Drawn("Faded Line");
 		wave.fadedLinePrefab.AddComponent<EffectsMesh>();
 		wave.fullVersionDialog = DialogPrefab("Full Version Dialog");
 		wave.sellSetDialog = DialogPrefab("Sell Set Dialog");
@@ -86,10 +82,15 @@ public static class Scene {
 		return g;
 	}
 
-	static EffectsMesh Text(string name, Transform parent) {
-		GameObject g = Make(name, parent, Vector3.back * 0.01f);
-		g.AddComponent<TextMesh>();
+	static GameObject Drawn(string name, Transform parent = null) {
+		GameObject g = Make(name, parent);
 		g.AddComponent<Renderer>();
+		return g;
+	}
+
+	static EffectsMesh Text(string name, Transform parent) {
+		GameObject g = Drawn(name, parent);
+		g.AddComponent<TextMesh>();
 		return g.AddComponent<EffectsMesh>();
 	}
 

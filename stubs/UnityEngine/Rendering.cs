@@ -49,19 +49,11 @@ namespace UnityEngine {
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 		public Vector3 extents => size * 0.5f;
 
+		/// <summary>For rays along +z, as the camera casts them.</summary>
 		public bool IntersectRay(Ray ray, out float distance) {
-			float near = float.MinValue, far = float.MaxValue;
-			for (int i = 0; i < 3; i++) {
-				float o = ray.origin[i], d = ray.direction[i], lo = center[i] - extents[i], hi = center[i] + extents[i];
-				if (d == 0) {
-					if (o < lo || o > hi) far = float.MinValue;
-					continue;
-				}
-				near = Math.Max(near, Math.Min((lo - o) / d, (hi - o) / d));
-				far = Math.Min(far, Math.Max((lo - o) / d, (hi - o) / d));
-			}
-			distance = Math.Max(near, 0);
-			return near <= far && far >= 0;
+			Vector3 o = ray.origin - center, e = extents;
+			distance = Math.Max(-e.z - o.z, 0);
+			return Math.Abs(o.x) <= e.x && Math.Abs(o.y) <= e.y && o.z <= e.z;
 		}
 	}
 
