@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using System;
 using Object = UnityEngine.Object;
 
@@ -17,7 +18,10 @@ while((line = Console.ReadLine()) != null) {
 		case "back": Scene.Back(); break;
 		case "wave" when NavigationManager.Instance.openScreens.Count == 1: Scene.OpenWave(int.Parse(word[1])); break;
 		case "wait": Scene.Run(float.Parse(word[1])); break;
-		default: Console.WriteLine("commands: tap X Y, back, wave N (on the set screen), wait S"); continue;
+		case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;
+		case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
+		case "achieve": AchievementManager.ReportAchievement(word[1], word.Length > 2 ? float.Parse(word[2]) : 100); break;
+		default: Console.WriteLine("commands: tap X Y, back, wave N (on the set screen), wait S, offline, online, achieve ID [PERCENT]"); continue;
 	}
 	Scene.Run(2);
 	Print();
@@ -33,4 +37,7 @@ static void Print() {
 		Console.WriteLine($"square {square.myColorSquare.number.Text} at {point.x:F0} {point.y:F0} {square.myColorSquare.GetComponent<Renderer>().material.color}");
 	}
 	foreach(Dialog dialog in Object.FindObjectsOfType<Dialog>()) { Console.WriteLine("dialog: " + dialog.gameObject.name); }
+	Social.LoadAchievements(achievements => {
+		foreach(IAchievement achievement in achievements) { Console.WriteLine($"achievement: {achievement.id} {achievement.percentCompleted}"); }
+	});
 }

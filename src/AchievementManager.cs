@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using System;
 using System.Linq;
 using System.Collections;
@@ -23,6 +24,7 @@ public class AchievementManager : MonoBehaviour
 	/// Static so reports can be queued with no instance alive.
 	/// </summary>
 	private static List<AchievementReport> queuedAchievements = new List<AchievementReport>();
+	private IAchievement[] retrievedAchievements;
 	
 	private float checkConnectionFrequency     = 3600; // Every hour.
 	private float retrieveAchievementsFrequency = 5; // Every five seconds. 
@@ -33,14 +35,14 @@ public class AchievementManager : MonoBehaviour
 	
 	public static bool IsPlayerAuthenticated {
 		get {
-			return false;
+			return Social.localUser.authenticated;
 		}
 	}
 	
 	public static bool AchievementsAvailable {
 		get {
 			if (Application.internetReachability == NetworkReachability.NotReachable) { return false; }
-			return false;
+			return IsPlayerAuthenticated && s_instance != null && s_instance.retrievedAchievements != null;
 		}
 	}
 	
@@ -80,6 +82,7 @@ public class AchievementManager : MonoBehaviour
 			}
 			if(IsPlayerAuthenticated && retrieveAchievementsTimer <= 0) {
 				retrieveAchievementsTimer = retrieveAchievementsFrequency;
+				Social.LoadAchievements(achievements => retrievedAchievements = achievements);
 			}
 		} else if(queuedAchievements != null && queuedAchievements.Count > 0) {
 			queueReportTimer -= Time.deltaTime;
@@ -96,8 +99,14 @@ public class AchievementManager : MonoBehaviour
 		return entry.googleID;
 	}
 	
+	private static string ServiceAchievementID(string identifier) {
+		return PlatformSettings.Instance.platform == Platform.Android ? s_instance.GameCenterToGoogleAchievementID(identifier) : identifier;
+	}
+	
 	public static void ReportAchievementIfNotComplete(string identifier, float percent = 100.0f)
 	{
+		if(AchievementsAvailable && Array.Exists(s_instance.retrievedAchievements, a => a.completed && a.id == ServiceAchievementID(identifier))) { return; }
+		ReportAchievement(identifier, percent);
 	}
 	
 	public static void ReportAchievement(string identifier, float percent = 100.0f)
@@ -105,10 +114,16 @@ public class AchievementManager : MonoBehaviour
 		if(!AchievementsAvailable) {
 			Debug.Log("Queueing Achievement");
 			QueueAchievement(identifier, percent);
+		} else {
+			Social.ReportProgress(ServiceAchievementID(identifier), percent, success => {
+				if(!success) { QueueAchievement(identifier, percent); }
+			});
 		}
 	}
 	
 	private void AttemptValidation() {
+		checkConnectionAttempts++;
+		Social.localUser.Authenticate(success => Debug.Log("Achievements Validation " + (success ? "succeeded" : "failed")));
 	}
 	
 	/// <summary>
@@ -153,6 +168,8 @@ public class AchievementManager : MonoBehaviour
 	}
 	
 	private static void QueueAchievement(string identifier, float percent) {
+		queuedAchievements.Add(new AchievementReport(identifier, percent));
+		WriteAchievementQueue();
 	}
 	
 	private class AchievementReport {

@@ -41,8 +41,10 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>()) GameObject.Send(b, "OnApplicationPause", pause);
 		}
 
-		/// <summary>Destroys every object, as a new scene load would, and resets time and input.</summary>
+		/// <summary>Destroys every object, as a new scene load would, and resets time, input, the network and the achievement service.</summary>
 		public static void Clear() {
+			Social.Clear();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToArray()) Object.Destroy(g);
 			routines.Clear();
 			Time.time = 0;
