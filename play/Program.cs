@@ -20,8 +20,10 @@ while((line = Console.ReadLine()) != null) {
 		case "wait": Scene.Run(float.Parse(word[1])); break;
 		case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;
 		case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
+		case "pause": EngineHost.Pause(true); break;
+		case "resume": EngineHost.Pause(false); break;
 		case "achieve": AchievementManager.ReportAchievement(word[1], word.Length > 2 ? float.Parse(word[2]) : 100); break;
-		default: Console.WriteLine("commands: tap X Y, back, wave N (on the set screen), wait S, offline, online, achieve ID [PERCENT]"); continue;
+		default: Console.WriteLine("commands: tap X Y, back, wave N (on the set screen), wait S, offline, online, achieve ID [PERCENT], pause, resume"); continue;
 	}
 	Scene.Run(2);
 	Print();

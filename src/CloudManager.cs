@@ -21,6 +21,7 @@ public class CloudManager : MonoBehaviour {
 	private bool isWaitingForCloudUpdateAtUnPause = false;
 	
 	public static event System.Action NewCloudDataProgressReceived;
+	private const string cloudProgressKey = "Progress";
 	
 	private void OnEnable() {
 		if(PlatformSettings.Instance.platform == Platform.MiscStandalone) {
@@ -39,6 +40,12 @@ public class CloudManager : MonoBehaviour {
 		if(PlatformSettings.Instance.platform == Platform.MiscStandalone) {
 			return;
 		}
+		if(pause) {
+			isWaitingForCloudUpdateAtUnPause = true;
+		} else if(isWaitingForCloudUpdateAtUnPause) {
+			isWaitingForCloudUpdateAtUnPause = false;
+			BeginCloudMerge();
+		}
 	}
 	
 	public void BeginCloudMerge() {
@@ -46,6 +53,8 @@ public class CloudManager : MonoBehaviour {
 			PlatformSettings.Instance.platform == Platform.MiscStandalone) {
 			return;
 		}
+		rawCloudProgressStatus = CloudStore.GetString(cloudProgressKey);
+		MergeAndCommit();
 	}
 	
 	private void HandleLevelFinished(LatticeStatus status) {
@@ -162,9 +171,9 @@ public class CloudManager : MonoBehaviour {
 		}
 		
 		foreach(Set set in SetManager.Instance.sets) {
-			// Assumes every local set is in the merge; a set dropped for a count mismatch throws
-			// here.
-			List<int> mergedProgressList = mergedDictionary[set.setName];
+			// A set left out of the merge for a lattice count mismatch keeps its local progress.
+			List<int> mergedProgressList;
+			if(!mergedDictionary.TryGetValue(set.setName, out mergedProgressList)) { continue; }
 			int progressCounter = 0;
 			foreach(Wave wave in set.waves) {
 				foreach(Lattice lattice in wave.lattices) {
@@ -173,5 +182,7 @@ public class CloudManager : MonoBehaviour {
 				}
 			}
 		}
+		CloudStore.SetString(cloudProgressKey, mergedDataString);
+		if(NewCloudDataProgressReceived != null) { NewCloudDataProgressReceived(); }
 	}
 }

@@ -59,21 +59,31 @@ namespace UnityEngine {
 		public static void LogError(object message) { Log(message); }
 	}
 
-	/// <summary>Kept in PlayerPrefs.json in the working folder, written on every change.</summary>
+	/// <summary>Strings by key in a JSON file in the working folder, written on every change.</summary>
+	internal class KeyValueFile {
+		readonly string path;
+		internal readonly Dictionary<string, string> values;
+
+		internal KeyValueFile(string path) {
+			this.path = path;
+			values = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
+		}
+
+		internal void Save() {
+			File.WriteAllText(path, JsonSerializer.Serialize(values, new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
+		}
+	}
+
+	/// <summary>Kept in PlayerPrefs.json.</summary>
 	public static class PlayerPrefs {
-		static Dictionary<string, string> prefs;
-		static Dictionary<string, string> Prefs {
-			get { return prefs ??= File.Exists("PlayerPrefs.json") ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText("PlayerPrefs.json")) : new Dictionary<string, string>(); }
-		}
-		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out string v) ? v : defaultValue;
-		public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue;
-		public static void SetString(string key, string value) { Prefs[key] = value; Save(); }
+		static KeyValueFile file = new KeyValueFile("PlayerPrefs.json");
+		public static bool HasKey(string key) => file.values.ContainsKey(key);
+		public static string GetString(string key, string defaultValue = "") => file.values.TryGetValue(key, out string v) ? v : defaultValue;
+		public static int GetInt(string key, int defaultValue = 0) => file.values.TryGetValue(key, out string v) ? int.Parse(v) : defaultValue;
+		public static void SetString(string key, string value) { file.values[key] = value; Save(); }
 		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
-		public static void Save() {
-			File.WriteAllText("PlayerPrefs.json", JsonSerializer.Serialize(Prefs, new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
-		}
+		public static void DeleteAll() { file.values.Clear(); Save(); }
+		public static void Save() { file.Save(); }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
