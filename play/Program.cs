@@ -3,12 +3,11 @@ using UnityEngine.SocialPlatforms;
 using System;
 using Object = UnityEngine.Object;
 
-// dotnet run --project play -- SET WAVE: opens the set screen, then that wave as its drawn line
-// would, and takes commands from standard input; after each it runs two seconds and prints the screen.
+// dotnet run --project play -- SET WAVE; then commands, each followed by two seconds and the screen.
+AdManager.OnInterstitialFinished = () => Console.WriteLine("interstitial finished");
+AdManager.OnInterstitialCacheFailed = () => Console.WriteLine("interstitial cache failed");
 Scene.Build();
-Scene.OpenSet(int.Parse(args[0]));
-Scene.OpenWave(int.Parse(args[1]));
-Scene.Run(2);
+Scene.Open(int.Parse(args[0]), int.Parse(args[1]));
 Print();
 string line;
 while((line = Console.ReadLine()) != null) {
@@ -22,8 +21,12 @@ while((line = Console.ReadLine()) != null) {
 		case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
 		case "pause": EngineHost.Pause(true); break;
 		case "resume": EngineHost.Pause(false); break;
+		case "ad":
+			bool allowed = AdManager.ShouldShowInterstitials();
+			Console.WriteLine($"should show: {allowed}, shown: {allowed && AdManager.ShowInterstitial(word[1])}");
+			break;
 		case "achieve": AchievementManager.ReportAchievement(word[1], word.Length > 2 ? float.Parse(word[2]) : 100); break;
-		default: Console.WriteLine("commands: tap X Y, back, wave N (on the set screen), wait S, offline, online, achieve ID [PERCENT], pause, resume"); continue;
+		default: Console.WriteLine("commands: tap X Y, back, wave N (on the set screen), wait S, offline, online, achieve ID [PERCENT], pause, resume, ad CAMPAIGN"); continue;
 	}
 	Scene.Run(2);
 	Print();

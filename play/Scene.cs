@@ -32,7 +32,9 @@ public static class Scene {
 		managers.AddComponent<StrataSoundManager>().waveAppearSting = new AudioClip { name = "wave appear sting" };
 		managers.AddComponent<AchievementManager>();
 		managers.AddComponent<CloudManager>();
-		managers.AddComponent<AdManager>();
+		AdManager ads = managers.AddComponent<AdManager>();
+		ads.androidAppID = "scene-app-id";
+		ads.androidAppSignature = "scene-app-signature";
 
 		SetInstance setScreen = Make("Set Screen").AddComponent<SetInstance>();
 		setScreen.screenType = NavigationManager.ScreenType.Set;
@@ -108,12 +110,14 @@ public static class Scene {
 		return g;
 	}
 
-	public static void OpenSet(int index) {
-		NavigationManager.CurrentSet = SetManager.Instance.sets[index];
+	/// <summary>Opens the set screen, then the wave as the set screen's line would, and runs two seconds.</summary>
+	public static void Open(int set, int wave) {
+		NavigationManager.CurrentSet = SetManager.Instance.sets[set];
 		NavigationManager.Instance.OpenScreen(NavigationManager.ScreenType.Set, null);
+		OpenWave(wave);
+		Run(2);
 	}
 
-	/// <summary>Opens a wave from the set screen, as its drawn line would.</summary>
 	public static void OpenWave(int index) {
 		NavigationManager.currentWaveIndex = index;
 		((SetInstance)NavigationManager.Instance.openScreens[0]).waveLines[index].gameObject.SetActive(true);

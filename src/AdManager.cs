@@ -42,6 +42,10 @@ public class AdManager : MonoBehaviour
 
 	void Start()
 	{
+		AdNetwork.didDismissInterstitial = location => { if (OnInterstitialFinished != null) OnInterstitialFinished(); };
+		AdNetwork.didFailToCacheInterstitial = location => { if (OnInterstitialCacheFailed != null) OnInterstitialCacheFailed(); };
+		AdNetwork.Start(androidAppID, androidAppSignature);
+		AdNetwork.CacheInterstitial("Default");
 	}
 
 	public static bool ShowInterstitial(string campaign)
@@ -49,7 +53,10 @@ public class AdManager : MonoBehaviour
 		if (!s_instance)
 			return false;
 		
-		return false;
+		bool cached = AdNetwork.HasInterstitial(campaign);
+		AdNetwork.ShowInterstitial(campaign);
+		AdNetwork.CacheInterstitial(campaign);
+		return cached;
 	}
 	
 	/// <summary>

@@ -6,7 +6,6 @@ using System.Text.Json;
 public static class MiniJSON {
 	public static string jsonEncode(object json) => JsonSerializer.Serialize(json);
 
-	/// <summary>Null for text that is not JSON.</summary>
 	public static object jsonDecode(string json) {
 		try { return Read(JsonDocument.Parse(json).RootElement); } catch (JsonException) { return null; }
 	}

@@ -10,17 +10,11 @@ public class CloudTests {
 
 	static Color SquareColor(int index) => Scene.Squares()[index].myColorSquare.GetComponent<Renderer>().material.color;
 
-	static void OpenFirstWave() {
-		Scene.OpenSet(0);
-		Scene.OpenWave(0);
-		Scene.Run(2);
-	}
-
 	[Fact]
 	public void CloudProgressShowsOnTheWaveAndTheMergeGoesBack() {
 		CloudStore.SetString("Progress", "Dawn=0100" + Zeros);
 		Scene.Build();
-		OpenFirstWave();
+		Scene.Open(0, 0);
 		Assert.NotEqual(Color.grey, SquareColor(1));
 		Assert.Equal(Color.grey, SquareColor(0));
 		Assert.Equal("Dawn=0100" + Zeros + "&Tide=0000" + Zeros, CloudStore.GetString("Progress"));
@@ -41,7 +35,7 @@ public class CloudTests {
 	public void ResumeAfterAPauseMergesAndRecoloursTheOpenWave() {
 		CloudStore.SetString("Progress", "");
 		Scene.Build();
-		OpenFirstWave();
+		Scene.Open(0, 0);
 		CloudStore.SetString("Progress", "Dawn=1000" + Zeros);
 		PlatformSettings.Instance.platform = Platform.MiscStandalone;
 		EngineHost.Pause(true);

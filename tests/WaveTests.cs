@@ -12,15 +12,9 @@ public class WaveTests {
 
 	static ScreenInstance Top => NavigationManager.Instance.openScreens.Last();
 
-	static void Open(int set, int wave) {
-		Scene.OpenSet(set);
-		Scene.OpenWave(wave);
-		Scene.Run(2);
-	}
-
 	[Fact]
 	public void PickingASquareOpensItsLattice() {
-		Open(0, 0);
+		Scene.Open(0, 0);
 		Scene.Tap(Scene.ScreenPoint(Scene.Squares()[2]));
 		Scene.Run(2);
 		Assert.IsType<LatticeInstance>(Top);
@@ -29,7 +23,7 @@ public class WaveTests {
 
 	[Fact]
 	public void TouchGoesToTheNearestActiveControlOneAtATime() {
-		Open(0, 0);
+		Scene.Open(0, 0);
 		WaveInstance wave = (WaveInstance)Top;
 		ColorSquareButton square = Scene.Squares()[1];
 		var touch = new TouchRecorder.TouchRecord { new Touch { position = Scene.ScreenPoint(square) } };
@@ -48,7 +42,7 @@ public class WaveTests {
 
 	[Fact]
 	public void BackClearsTheGrid() {
-		Open(0, 0);
+		Scene.Open(0, 0);
 		Scene.Back();
 		Scene.Run(2);
 		Assert.IsType<SetInstance>(Top);
@@ -61,7 +55,7 @@ public class WaveTests {
 
 	[Fact]
 	public void TrialLocksAllButTheFirstWaveOfTheFirstSet() {
-		Open(1, 0);
+		Scene.Open(1, 0);
 		Assert.Single(Object.FindObjectsOfType<Dialog>());
 		Scene.Tap(Scene.ScreenPoint(Scene.Squares()[0]));
 		Scene.Run(2);

@@ -12,7 +12,6 @@ namespace UnityEngine {
 			if (routine.MoveNext()) routines.Add((owner, routine, routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0));
 		}
 
-		/// <summary>Start, Update, then the coroutines; a coroutine whose object is inactive is not resumed.</summary>
 		public static void Frame(float deltaTime) {
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
@@ -41,7 +40,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>()) GameObject.Send(b, "OnApplicationPause", pause);
 		}
 
-		/// <summary>Destroys every object, as a new scene load would, and resets time, input, the network and the achievement service.</summary>
+		/// <summary>A new world for a test.</summary>
 		public static void Clear() {
 			Social.Clear();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -15,7 +15,7 @@ namespace UnityEngine {
 		public static bool operator ==(Object a, Object b) { bool x = a, y = b; return x == y && (!x || ReferenceEquals(a, b)); }
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		/// <summary>Copies a GameObject, or a component's GameObject, with its children; fields pointing into the original point into the copy.</summary>
+		/// <summary>Fields that point into the original point into the copy, which is active.</summary>
 		public static Object Instantiate(Object original) {
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = Copy(original as GameObject ?? ((Component)original).gameObject, null, map);
@@ -123,7 +123,6 @@ namespace UnityEngine {
 			foreach (Transform t in transform.children.ToArray()) t.gameObject.BroadcastMessage(methodName, args);
 		}
 
-		/// <summary>Calls the named method as the engine does; one that returns a coroutine runs as one.</summary>
 		internal static void Send(Component c, string message, params object[] args) {
 			for (Type t = c.GetType(); t != null; t = t.BaseType) {
 				MethodInfo m = t.GetMethods(Members)

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class Camera : Component {
 		public static Camera main => (Camera)FindObjectOfType(typeof(Camera));
-		/// <summary>Half the view's height in world units.</summary>
 		public float orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 100;
 		internal float PixelsPerUnit => Screen.height / (2 * orthographicSize);
 
@@ -75,7 +74,6 @@ namespace UnityEngine {
 			};
 		}
 
-		/// <summary>False when the box lies wholly behind any plane.</summary>
 		public static bool TestPlanesAABB(Plane[] planes, Bounds bounds) {
 			foreach (Plane p in planes) {
 				Vector3 e = bounds.extents, n = p.normal;
@@ -90,7 +88,7 @@ namespace UnityEngine {
 		public Color color = Color.white;
 	}
 
-	/// <summary>Draws nothing: a unit box at its transform, with a material of its own.</summary>
+	/// <summary>A unit box at its transform.</summary>
 	public class Renderer : Component {
 		public Material material = new Material();
 		public Bounds bounds => new Bounds(transform.position, transform.lossyScale);

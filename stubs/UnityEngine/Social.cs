@@ -6,16 +6,8 @@ using System.Linq;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms {
-	public interface ILocalUser {
-		bool authenticated { get; }
-		void Authenticate(Action<bool> callback);
-	}
-
-	public interface IAchievement {
-		string id { get; }
-		double percentCompleted { get; }
-		bool completed { get; }
-	}
+	public interface ILocalUser { bool authenticated { get; } void Authenticate(Action<bool> callback); }
+	public interface IAchievement { string id { get; } double percentCompleted { get; } bool completed { get; } }
 }
 
 namespace UnityEngine {
@@ -35,7 +27,6 @@ namespace UnityEngine {
 			callback(progress.Select(p => (IAchievement)new Achievement { id = p.Key, percentCompleted = p.Value }).ToArray());
 		}
 
-		/// <summary>A new service for a test: signed out, holding nothing.</summary>
 		internal static void Clear() {
 			progress.Clear();
 			user.authenticated = false;

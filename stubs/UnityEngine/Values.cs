@@ -74,7 +74,6 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>Kept in PlayerPrefs.json.</summary>
 	public static class PlayerPrefs {
 		static KeyValueFile file = new KeyValueFile("PlayerPrefs.json");
 		public static bool HasKey(string key) => file.values.ContainsKey(key);
@@ -89,7 +88,6 @@ namespace UnityEngine {
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application {
-		/// <summary>The host sets it to take the device offline.</summary>
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 	}
 
@@ -99,7 +97,6 @@ namespace UnityEngine {
 
 	public enum KeyCode { Escape }
 
-	/// <summary>The mouse and the back key, as the host delivers them (EngineHost.NextInput).</summary>
 	public static class Input {
 		internal static bool held, wasHeld, escape;
 		public static Vector3 mousePosition { get; internal set; }
