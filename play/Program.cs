@@ -41,6 +41,7 @@ static void Print() {
 		Vector3 point = Scene.ScreenPoint(square);
 		Console.WriteLine($"square {square.myColorSquare.number.Text} at {point.x:F0} {point.y:F0} {square.myColorSquare.GetComponent<Renderer>().material.color}");
 	}
+	Console.WriteLine("cursor: " + Cursor.current.name);
 	foreach(Dialog dialog in Object.FindObjectsOfType<Dialog>()) { Console.WriteLine("dialog: " + dialog.gameObject.name); }
 	Social.LoadAchievements(achievements => {
 		foreach(IAchievement achievement in achievements) { Console.WriteLine($"achievement: {achievement.id} {achievement.percentCompleted}"); }

@@ -27,7 +27,9 @@ public static class Scene {
 		};
 		NavigationManager navigation = managers.AddComponent<NavigationManager>();
 		managers.AddComponent<TouchRecorder>();
-		managers.AddComponent<ControlManager>();
+		ControlManager controls = managers.AddComponent<ControlManager>();
+		controls.cursor = new Texture2D { name = "cursor" };
+		controls.cursorDown = new Texture2D { name = "cursor down" };
 		managers.AddComponent<AudioSource>();
 		managers.AddComponent<StrataSoundManager>().waveAppearSting = new AudioClip { name = "wave appear sting" };
 		managers.AddComponent<AchievementManager>();

@@ -40,6 +40,7 @@ public class ControlManager : MonoBehaviour {
 	
 	private void Update () {
 		if(cursor == null) { return; }
+		Cursor.SetCursor(isDown ? cursorDown : cursor, cursorHotspot, CursorMode.Auto);
 	}
 	
 	private void OnTouchBegin(TouchRecorder.TouchRecord touchRecord) {

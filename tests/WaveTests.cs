@@ -41,6 +41,27 @@ public class WaveTests {
 	}
 
 	[Fact]
+	public void CursorFollowsPressAndRelease() {
+		Scene.Run(0.1f);
+		EngineHost.NextInput(Vector3.zero, true);
+		Scene.Run(0.1f);
+		Assert.Same(ControlManager.Instance.cursorDown, Cursor.current);
+		EngineHost.NextInput(Vector3.zero, false);
+		Scene.Run(0.1f);
+		Assert.Same(ControlManager.Instance.cursor, Cursor.current);
+	}
+
+	[Fact]
+	public void RendererIsVisibleOnlyInTheCameraView() {
+		Renderer renderer = new GameObject("Box").AddComponent<Renderer>();
+		Assert.True(renderer.IsVisibleFrom(Camera.main));
+		renderer.transform.position = new Vector3(9, 0, 0);
+		Assert.False(renderer.IsVisibleFrom(Camera.main));
+		renderer.transform.position = new Vector3(0, 0, 95);
+		Assert.False(renderer.IsVisibleFrom(Camera.main));
+	}
+
+	[Fact]
 	public void BackClearsTheGrid() {
 		Scene.Open(0, 0);
 		Scene.Back();

@@ -99,6 +99,14 @@ namespace UnityEngine {
 		public Font font;
 	}
 
+	public enum CursorMode { Auto }
+
+	/// <summary>Keeps the texture it shows, for the host to print.</summary>
+	public static class Cursor {
+		public static Texture2D current { get; private set; }
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { current = texture; }
+	}
+
 	public class Font : Object { }
 	public class Texture2D : Object { }
 	public class AudioClip : Object { }
