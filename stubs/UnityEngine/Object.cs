@@ -63,7 +63,7 @@ namespace UnityEngine {
 		public static void DontDestroyOnLoad(Object o) { }
 		public static Object FindObjectOfType(Type type) => Active().FirstOrDefault(type.IsInstanceOfType);
 		public static T[] FindObjectsOfType<T>() where T : Object => Active().OfType<T>().ToArray();
-		static IEnumerable<Component> Active() => EngineHost.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+		static IEnumerable<Component> Active() => EngineHost.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components);
 	}
 
 	public class Component : Object {
